@@ -47,6 +47,7 @@ namespace BepInEx.Configuration
         public ConfigFile(string path)
         {
             this.path = path;
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
             var section = "";
             foreach (var line in File.Exists(path) ? File.ReadAllLines(path) : [])
             {
@@ -66,7 +67,6 @@ namespace BepInEx.Configuration
                 ? (T)Convert.ChangeType(text, typeof(T), CultureInfo.InvariantCulture)
                 : defaultValue;
             entries.Add((section, $"\n## {configDescription.Description}\n{key} = {Convert.ToString(entry.Value, CultureInfo.InvariantCulture)}"));
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllLines(path, entries.GroupBy(e => e.section, e => e.text).Select(g => $"[{g.Key}]{string.Concat(g)}\n"));
             return entry;
         }
