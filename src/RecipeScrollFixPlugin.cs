@@ -3,6 +3,7 @@ using BepInEx.Configuration;
 using BepInEx.Logging;
 using HarmonyLib;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace RecipeScrollFix
@@ -90,10 +91,10 @@ namespace RecipeScrollFix
     /// Rescale mouse wheel deltas for the recipe list so the scroll speed is proportional to
     /// <c>RowsPerNotch * recipeListSpace</c>. Runs before ScrollRect.OnScroll (which reads the delta).
     /// </summary>
-    [HarmonyPatch(typeof(UnityEngine.UI.ScrollRect), "OnScroll")]
+    [HarmonyPatch(typeof(ScrollRect), "OnScroll")]
     internal static class ScrollRect_OnScroll_Patch
     {
-        private static void Prefix(UnityEngine.UI.ScrollRect __instance, UnityEngine.EventSystems.PointerEventData data)
+        private static void Prefix(ScrollRect __instance, PointerEventData data)
         {
             // The Gui check guards the m_recipeListSpace read below; every other ScrollRect
             // returns here untouched.
