@@ -112,9 +112,9 @@ namespace RecipeScrollFix
                 return;
 
             // The pitch is floored at 1 px so a zero or negative spacing still moves the list.
-            float step = Mathf.Max(RecipeScrollFixPlugin.Gui.m_recipeListSpace, 1f);
+            float rowPitch = Mathf.Max(RecipeScrollFixPlugin.Gui.m_recipeListSpace, 1f);
             // Read on every event, so config edits apply at once; the range is 0.25 to 10 rows.
-            float targetPx = step * RecipeScrollFixPlugin.RowsPerNotch.Value;
+            float targetPx = rowPitch * RecipeScrollFixPlugin.RowsPerNotch.Value;
 
             // ScrollRect.OnScroll multiplies the delta by scrollSensitivity.
             // Every notch will therefore move exactly targetPx, whatever the pitch.
